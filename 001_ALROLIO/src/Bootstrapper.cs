@@ -4,11 +4,13 @@ using System.Linq;
 using System.Windows;
 using AppVersion = ALROLIO.Versioning.AppVersion;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.UnityExtensions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 
 using ALROLIO.AppServices;
 using ALROLIO.Common;
@@ -76,6 +78,8 @@ namespace ALROLIO
 				.RegisterInstance<IUINotificationsService>(_application.UINotificationsService, new ContainerControlledLifetimeManager())
 				.RegisterInstance<IUiExceptionHandler>(_application.ExceptionHandler, new ContainerControlledLifetimeManager())
 				.RegisterType<IHardwareEntry, HardwareEntry>(
+					new ContainerControlledLifetimeManager())
+				.RegisterType<IClientsManager, ClientsManager>(
 					new ContainerControlledLifetimeManager())
 				.RegisterType<IMigrationService, MigrationService>(
 					new ContainerControlledLifetimeManager())
@@ -205,6 +209,7 @@ namespace ALROLIO
 				}
 			}
 			shell.Initialize();
+			shell.InitFirstPage(Container.Resolve<INavigationService>());
 
 			writeLogMessage("--------- InitializeShell end");
 	}

@@ -37,7 +37,7 @@ namespace ALROLIO
 			_backgroundMap = new Dictionary<AppVersion, BackgroundData>();
 			// SetCurrentVersion throws KeyNotFoundException for any AppVersion not mapped here.
 			// All three share white and black; only the image differs.
-			_backgroundMap[AppVersion.Traffic] = new BackgroundData
+			_backgroundMap[AppVersion.Light] = new BackgroundData
 			{
 				ImageSource = new BitmapImage(new System.Uri("pack://application:,,,/Resources/Images/BackgroundMain_Light.jpg")),
 				OuterBackground = Brushes.White,

@@ -60,8 +60,8 @@ namespace UsbDriverCheck
                 // Windows Server 2003 -     5.2
                 // Windows XP          -     5.1
                 // Windows 2000        -     5.0
-                byte intOsVersionFirstDigit = System.Convert.ToByte(OsVersion.Substring(0, 1));
-                byte intOsVersionAfterDigitPoint = System.Convert.ToByte(OsVersion.Substring(2, 1));
+                byte intOsVersionFirstDigit = System.Convert.ToByte(OsVersion.Split('.')[0]);
+                byte intOsVersionAfterDigitPoint = System.Convert.ToByte(OsVersion.Split('.')[1]);
                 WindowsIdentity identity = WindowsIdentity.GetCurrent();
                 WindowsPrincipal principal = new WindowsPrincipal(identity);
                 bool isRunAsAdministrator = principal.IsInRole(WindowsBuiltInRole.Administrator);
@@ -353,7 +353,7 @@ namespace UsbDriverCheck
         // MILELOR - prozesse beenden
         static bool ProzessBeenden(string Processname)
         {
-            foreach (Process mProcess in Process.GetProcesses())
+            foreach (Process mProcess in Process.GetProcessesByName(Processname))
             {
                 if (mProcess.ProcessName == Processname)
                 {

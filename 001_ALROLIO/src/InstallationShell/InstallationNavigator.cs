@@ -2,7 +2,7 @@
 
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ALROLIO.Localization;
 using ALROLIO.Localization.LocalizationFiles.Installer;
 

@@ -11,8 +11,7 @@ using ALROLIO.UI.Common;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.Localization.LocalizationFiles.Shell;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.Prism.Events;
+using Unity;
 using ALROLIO.Common.Modules.Interfaces;
 using ALROLIO.Common.Modules.BlServices;
 

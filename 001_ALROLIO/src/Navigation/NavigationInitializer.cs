@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.UI.Functionality.Clients;
 using ALROLIO.UI.Functionality.GuestCardSetup;
 using ALROLIO.UI.Functionality.Intervals;

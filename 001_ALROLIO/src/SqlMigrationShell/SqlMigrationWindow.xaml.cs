@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Interfaces;

@@ -3,7 +3,7 @@
 using System.ComponentModel;
 using System.Windows;
 using DevExpress.Xpf.Editors;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.Interfaces;

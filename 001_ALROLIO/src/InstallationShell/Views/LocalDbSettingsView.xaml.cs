@@ -6,7 +6,6 @@ using ALROLIO.Common.Application;
 using ALROLIO.HW.Data;
 using ALROLIO.UI.Functionality.Clients;
 using ALROLIO.UI.Functionality.Common.ChangeConnection;
-using ALROLIO.InstallationShell.Common;
 using ALROLIO.Localization;
 using ALROLIO.Localization.LocalizationFiles.Installer;
 using ALROLIO.Versioning;
@@ -56,9 +55,9 @@ namespace ALROLIO.InstallationShell.Views
             // next view is last
             Navigator.SetNextView<InstallationCompletionView>(this);
 
-            // Only V220 offers channel and group count, and it hides the "use existing database"
+            // Only SystemPlus offers channel and group count, and it hides the "use existing database"
             // option.
-            if (Context.Version == AppVersion.V220)
+            if (Context.Version == AppVersion.SystemPlus)
             {
                 rbtLocalExist.Visibility = Visibility.Collapsed;
                 cmbChannels.Visibility = Visibility.Visible;
@@ -76,7 +75,7 @@ namespace ALROLIO.InstallationShell.Views
             {
                 _isFirstOpen = false;
 
-                // Preselect the first channel, because for V220 OnNext reads the selected channel.
+                // Preselect the first channel, because for SystemPlus OnNext reads the selected channel.
                 cmbChannels.ItemsSource = Core.LoadChannels();
                 cmbChannels.SelectedIndex = 0;
 
@@ -87,7 +86,7 @@ namespace ALROLIO.InstallationShell.Views
             }
 
             // When the version changes, go back to "new database" and clear every path. If
-            // rbtLocalExist stayed checked, a mode that V220 hides could still be used.
+            // rbtLocalExist stayed checked, a mode that SystemPlus hides could still be used.
             if (_lastVersion != Context.Version)
             {
                 _lastVersion = Context.Version;
@@ -108,7 +107,7 @@ namespace ALROLIO.InstallationShell.Views
             {
                 Context.TargetConnectionString = tbxLocalNewConn.Text;
                 Context.TargetPassword = _localNewPassword;
-                if (Context.Version == AppVersion.V220)
+                if (Context.Version == AppVersion.SystemPlus)
                 {
                     // Convert.ToInt32 accepts whatever boxed number the spin editor holds. A null
                     // EditValue gives 0.
@@ -117,7 +116,7 @@ namespace ALROLIO.InstallationShell.Views
                 }
                 else
                 {
-                    // Versions other than V220 always get these fixed values, because the page
+                    // Versions other than SystemPlus always get these fixed values, because the page
                     // collects neither setting for them.
                     Context.GroupsNumber = 0;
                     Context.ChannelId = 1;

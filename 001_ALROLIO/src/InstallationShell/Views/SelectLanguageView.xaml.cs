@@ -53,13 +53,13 @@ namespace ALROLIO.InstallationShell.Views
             {
                 Context.Version = Core.GetVersion();
 
-                if (Context.Version == ALROLIO.Versioning.AppVersion.V220)
+                if (Context.Version == ALROLIO.Versioning.AppVersion.SystemPlus)
                 {
                     Navigator.SetNextView<SelectDbTypeView>(this);
                 }
                 else
                 {
-                    // Versions other than V220 skip the database type choice and always use local
+                    // Versions other than SystemPlus skip the database type choice and always use local
                     // mode.
                     Context.IsLocalMode = true;
                     Navigator.SetNextView<LocalDbSettingsView>(this);
@@ -78,6 +78,7 @@ namespace ALROLIO.InstallationShell.Views
 
         private void cmbLangs_SelectedIndexChanged(object sender, RoutedEventArgs e)
         {
+            Culture = (cmbLangs.SelectedItemValue as Language)?.Name;
         }
     }
 }

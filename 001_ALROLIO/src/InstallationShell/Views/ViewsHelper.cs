@@ -1,5 +1,5 @@
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ALROLIO.UI.Functionality.Common.ChangeConnection;
 
 namespace ALROLIO.InstallationShell.Views
