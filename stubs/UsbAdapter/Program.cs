@@ -1,5 +1,6 @@
 // Stands in for the Prolific USB-serial adapter (Vid_067b&Pid_2303): "plug" writes its device key and
-// serenum entry as Windows does when it is plugged in, "unplug" removes them again.
+// serenum entry as Windows does when it is plugged in, "unplug" removes them again with the device's
+// driver entry under Control\Class, as Windows does when it removes a device node.
 using System;
 using System.Linq;
 using Microsoft.Win32;
@@ -37,7 +38,12 @@ namespace UsbAdapter
                     online.Add(instance);
                 }
                 else
+                {
+                    using (var device = Registry.LocalMachine.OpenSubKey(key))
+                        if (device?.GetValue("Driver") is string driver)
+                            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Control\Class\" + driver, false);
                     Registry.LocalMachine.DeleteSubKeyTree(key, false);
+                }
                 for (int i = 0; i < online.Count; i++)
                     serenum.SetValue(i.ToString(), online[i]);
                 serenum.SetValue("Count", online.Count, RegistryValueKind.DWord);
