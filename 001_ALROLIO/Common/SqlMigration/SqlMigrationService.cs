@@ -31,12 +31,11 @@ namespace ALROLIO.SqlMigration
 			var target = new ConnectionSettings { ConnectionString = targetConnectionString, Password = targetPassword };
 			var client = ClientDatabase.Load(source)
 				?? throw new BlException(string.Format(ClientsViewStrings.ClientNotFoundError, sourceConnectionString));
-			var row = client.Tables["Client"].Rows[0];
-			if ((row["Password"] as string ?? "") != (sourcePassword ?? ""))
+			if (ClientsManager.PasswordOf(client) != (sourcePassword ?? ""))
 				throw new BlException(ClientsViewStrings.WrongClientPasswordError);
 			if (ClientDatabase.Load(target) != null)
 				throw new BlException(string.Format(ClientsViewStrings.ClientAlreadyExistsError, ClientDatabase.Location(target)));
-			row["Password"] = targetPassword ?? "";
+			client.Tables["Client"].Rows[0]["Password"] = targetPassword ?? "";
 			ClientDatabase.Save(target, client);
 			if (!switchToTarget)
 				return;

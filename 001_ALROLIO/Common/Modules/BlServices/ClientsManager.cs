@@ -137,7 +137,7 @@ namespace ALROLIO.Common.Modules.BlServices
 			return (string)client.Tables["Client"].Rows[0]["Version"] == version ? null : ClientsViewStrings.ClientVersionMismatchError;
 		}
 
-		private static string PasswordOf(DataSet client) => client.Tables["Client"].Rows[0]["Password"] as string ?? "";
+		internal static string PasswordOf(DataSet client) => client.Tables["Client"].Rows[0]["Password"] as string ?? "";
 
 		private static string NotFoundError(IConnectionSettings settings) =>
 			string.Format(ClientsViewStrings.ClientNotFoundError, ClientDatabase.Location(settings));
