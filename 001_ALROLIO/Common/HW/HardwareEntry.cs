@@ -40,6 +40,7 @@ namespace ALROLIO.HW
 	public class HardwareEntry : IHardwareEntry
 	{
 		private const string AdapterEnumKey = @"SYSTEM\CurrentControlSet\Enum\USB\Vid_067b&Pid_2303";
+		private const string OnlineEnumKey = @"SYSTEM\CurrentControlSet\Services\serenum\Enum";
 		private const int ChannelsCount = 16;
 		private const int ReplyTimeout = 1000;
 
@@ -87,13 +88,20 @@ namespace ALROLIO.HW
 			return DonglePlugged.Version;
 		}
 
+		/// <summary>
+		/// The port of the first instance that serenum lists as online, matched as
+		/// RegCheck.GetAllConnectedAdapters matches them: Windows keeps the keys of adapters that
+		/// were plugged in before, with their ports.
+		/// </summary>
 		private static string GetPortName()
 		{
 			using (var devices = Registry.LocalMachine.OpenSubKey(AdapterEnumKey))
-				foreach (var device in devices.GetSubKeyNames())
-					using (var parameters = devices.OpenSubKey(device + @"\Device Parameters"))
-						if (parameters?.GetValue("PortName") is string portName)
-							return portName;
+			using (var online = Registry.LocalMachine.OpenSubKey(OnlineEnumKey))
+				for (var i = 0; online.GetValue(i.ToString()) is string instance; i++)
+					foreach (var device in devices.GetSubKeyNames().Where(instance.EndsWith))
+						using (var parameters = devices.OpenSubKey(device + @"\Device Parameters"))
+							if (parameters?.GetValue("PortName") is string portName)
+								return portName;
 			throw new InvalidOperationException("The adapter has no COM port.");
 		}
 	}
