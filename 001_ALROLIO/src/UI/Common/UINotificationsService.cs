@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using DevExpress.Xpf.Core;
 using ALROLIO.Common;
 using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Common.Modules.Interfaces;
@@ -59,7 +60,7 @@ namespace ALROLIO.UI.Common
 		}
 
 		private static MessageBoxResult Show(string text, MessageBoxButton buttons, MessageBoxImage image) =>
-			Application.Current.Dispatcher.Invoke(() => MessageBox.Show(text, ShellStrings.ApplicationCaption, buttons, image));
+			Application.Current.Dispatcher.Invoke(() => DXMessageBox.Show(text, ShellStrings.ApplicationCaption, buttons, image));
 	}
 
 	public class UiExceptionHandler : IUiExceptionHandler
