@@ -3,15 +3,18 @@ using System.IO;
 using System.Windows;
 using ALROLIO.Common;
 using ALROLIO.Common.Application;
+using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.HW;
 using ALROLIO.Installation;
 using ALROLIO.InstallationShell;
 using ALROLIO.Localization.LocalizationFiles.Installer;
+using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.Migration;
 using ALROLIO.Modularity;
 using ALROLIO.SqlMigration;
+using ALROLIO.UI.Functionality.Clients;
 using ALROLIO.Versioning;
 using CommonServiceLocator;
 using Microsoft.Practices.Prism.Modularity;
@@ -23,8 +26,9 @@ using Xunit;
 namespace ALROLIO.Tests
 {
 	/// <summary>
-	/// The wizard's work through InstallationCore, joined as the program joins it. The tests share
-	/// the version folder and the registry, so they stay in this one class and run in turn.
+	/// The wizard's work through InstallationCore, joined as the program joins it, and the client it
+	/// installs opened from the main window. The tests share the version folder and the registry,
+	/// so they stay in this one class and run in turn.
 	/// </summary>
 	public class InstallationTests : IDisposable
 	{
@@ -141,6 +145,45 @@ namespace ALROLIO.Tests
 
 			Assert.Equal(type == DbInstallationType.CreateNewDb ? InstallerStrings.CreateNewDbErrorMessage
 				: InstallerStrings.UseExistingDbErrorMessage, error.Message);
+		}
+
+		/// <summary>
+		/// The main window's first page for System on the next start: the user's connection is
+		/// opened through OpenClientViewModel. With a password the client does not have, nothing
+		/// is opened and the message goes to the UI exception handler, which shows it with the
+		/// notifications service.
+		/// </summary>
+		[Fact]
+		public void OpenClient_WrongPassword_ShowsErrorAndOpensNothing()
+		{
+			Wizard(Local(DbInstallationType.CreateNewDb, Client("open")), false).Install(false);
+			Settings.Password = "wrong";
+			new TestBootstrapper().Run();
+			var shown = new ShownErrors();
+			// Unity cannot build a view model here: looking for injection methods, it reads
+			// ViewModel.RegisterButtonsControl, whose WPF Control does not load under Mono. So the
+			// properties are set from the container as Unity sets them; no notifications service
+			// loads without WPF either.
+			var viewModel = new OpenClientViewModel
+			{
+				InstallerSettings = Settings,
+				ClientsManager = ServiceLocator.Current.GetInstance<IClientsManager>(),
+				VersionStrategy = ServiceLocator.Current.GetInstance<IVersionStrategy>(),
+				ExceptionHandler = shown
+			};
+
+			viewModel.FunctionalityStarted();
+			viewModel.OpenCommand.Execute(null);
+
+			Assert.False(viewModel.ClientsManager.IsClientInitialized);
+			Assert.Equal(ClientsViewStrings.WrongClientPasswordError, shown.Error.Message);
+		}
+
+		private class ShownErrors : IUiExceptionHandler
+		{
+			public Exception Error { get; private set; }
+
+			public void HandleUiNotify(Exception ex) => Error = ex;
 		}
 
 		/// <summary>

@@ -118,13 +118,17 @@ namespace ALROLIO.Localization.LocalizationFiles.UI
         private static string Get(string name) => Resources.GetString(name);
 
         public static string AddCurrentUserQuestion => Get(nameof(AddCurrentUserQuestion));
+        public static string ChannelCaption => Get(nameof(ChannelCaption));
         public static string ClientAlreadyExistsError => Get(nameof(ClientAlreadyExistsError));
         public static string ClientDirectoryInvalidError => Get(nameof(ClientDirectoryInvalidError));
         public static string ClientIsNotOpenedError => Get(nameof(ClientIsNotOpenedError));
         public static string ClientNotFoundError => Get(nameof(ClientNotFoundError));
         public static string ClientVersionMismatchError => Get(nameof(ClientVersionMismatchError));
         public static string ConnectionCaption => Get(nameof(ConnectionCaption));
+        public static string GroupsNumberCaption => Get(nameof(GroupsNumberCaption));
+        public static string LocalClientButton => Get(nameof(LocalClientButton));
         public static string PasswordCaption => Get(nameof(PasswordCaption));
+        public static string SqlServerClientButton => Get(nameof(SqlServerClientButton));
         public static string UndefinedClientCaption => Get(nameof(UndefinedClientCaption));
         public static string WrongClientPasswordError => Get(nameof(WrongClientPasswordError));
     }

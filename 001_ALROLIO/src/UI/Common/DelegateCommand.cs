@@ -4,8 +4,8 @@ using System.Windows.Input;
 namespace ALROLIO.UI.Common
 {
 	/// <summary>
-	/// A command over delegates. CanExecuteChanged is raised on request and whenever WPF
-	/// suggests a requery (input, focus changes).
+	/// A command over delegates. CanExecuteChanged is raised on request and, once something
+	/// listens to it, whenever WPF suggests a requery (input, focus changes).
 	/// </summary>
 	public class DelegateCommand<T> : ICommand
 	{
@@ -13,22 +13,36 @@ namespace ALROLIO.UI.Common
 		private readonly Func<T, bool> _canExecute;
 		// Kept here because CommandManager holds its handlers weakly.
 		private readonly EventHandler _requerySuggested;
+		private EventHandler _canExecuteChanged;
 
 		public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
 		{
 			_execute = execute;
 			_canExecute = canExecute;
 			_requerySuggested = (s, e) => RaiseCanExecuteChanged();
-			CommandManager.RequerySuggested += _requerySuggested;
 		}
 
-		public event EventHandler CanExecuteChanged;
+		public event EventHandler CanExecuteChanged
+		{
+			add
+			{
+				if (_canExecuteChanged == null)
+					CommandManager.RequerySuggested += _requerySuggested;
+				_canExecuteChanged += value;
+			}
+			remove
+			{
+				_canExecuteChanged -= value;
+				if (_canExecuteChanged == null)
+					CommandManager.RequerySuggested -= _requerySuggested;
+			}
+		}
 
 		public bool CanExecute(object parameter) => _canExecute == null || _canExecute((T)parameter);
 
 		public void Execute(object parameter) => _execute((T)parameter);
 
-		public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+		public void RaiseCanExecuteChanged() => _canExecuteChanged?.Invoke(this, EventArgs.Empty);
 	}
 
 	public class DelegateCommand : DelegateCommand<object>

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Unity;
 
 namespace ALROLIO.UI.Common
 {
@@ -10,6 +12,17 @@ namespace ALROLIO.UI.Common
 	/// </summary>
 	public class FunctionalityView : UserControl
 	{
+		/// <summary>
+		/// The view model that NavBarNavigationService registers in the functionality's container
+		/// before it resolves the view; the view binds to it.
+		/// </summary>
+		[Dependency]
+		public ViewModel ViewModel
+		{
+			get { return DataContext as ViewModel; }
+			set { DataContext = value; }
+		}
+
 		public void ClearContext()
 		{
 			DataContext = null;
@@ -19,12 +32,14 @@ namespace ALROLIO.UI.Common
 	/// <summary>
 	/// A functionality's view model. By default nothing can be saved and no quick actions exist.
 	/// </summary>
-	public class ViewModel
+	public class ViewModel : INotifyPropertyChanged
 	{
 		public ViewModel()
 		{
 			SaveCommand = new DelegateCommand(() => { }, () => false);
 		}
+
+		public event PropertyChangedEventHandler PropertyChanged;
 
 		public ICommand SaveCommand { get; protected set; }
 
@@ -52,6 +67,11 @@ namespace ALROLIO.UI.Common
 		public virtual void FunctionalityClosed() { }
 
 		public virtual Control RegisterButtonsControl() => null;
+
+		protected void OnPropertyChanged(string propertyName)
+		{
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+		}
 	}
 
 	public class ViewActionItem

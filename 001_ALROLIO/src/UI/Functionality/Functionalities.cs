@@ -1,6 +1,7 @@
 using ALROLIO.UI.Common;
 
-// The functionalities the menu opens, each an empty view and view model.
+// The functionalities the menu opens, each an empty view and view model; the client ones are in
+// Clients/.
 
 namespace ALROLIO.UI.Functionality.Calendars
 {
@@ -8,14 +9,6 @@ namespace ALROLIO.UI.Functionality.Calendars
 	public class OneTimeVacationsViewModel : ViewModel { }
 	public class PermanentVacationsView : FunctionalityView { }
 	public class PermanentVacationsViewModel : ViewModel { }
-}
-
-namespace ALROLIO.UI.Functionality.Clients
-{
-	public class OpenClientView : FunctionalityView { }
-	public class OpenClientViewModel : ViewModel { }
-	public class GenerateClientView : FunctionalityView { }
-	public class GenerateClientViewModel : ViewModel { }
 }
 
 namespace ALROLIO.UI.Functionality.GuestCardSetup

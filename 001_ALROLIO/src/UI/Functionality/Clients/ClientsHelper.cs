@@ -3,7 +3,10 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
+using ALROLIO.Common.Application;
+using ALROLIO.InstallationShell.Views;
 using ALROLIO.Localization.LocalizationFiles.UI;
+using ALROLIO.UI.Functionality.Common.ChangeConnection;
 
 namespace ALROLIO.UI.Functionality.Clients
 {
@@ -48,6 +51,29 @@ namespace ALROLIO.UI.Functionality.Clients
 				// it cannot be created
 			}
 			return string.Format(ClientsViewStrings.ClientDirectoryInvalidError, path);
+		}
+
+		/// <summary>
+		/// Asks in the connection dialog for a client database of the given type, a local one
+		/// starting in the default client folder; null when the user cancels.
+		/// </summary>
+		public static IConnectionSettings ChooseConnection(ConnectionType type, Func<IConnectionSettings, string> check)
+		{
+			var dialog = ViewsHelper.CreateConnDialog();
+			dialog.ConnectionTypeChoices = type;
+			dialog.CustomCheckFunc = check;
+			if (type == ConnectionType.NewLocalDb)
+				dialog.SetNewLocalDbFolder(DefaultClientDirectory);
+			else if (type == ConnectionType.ExistingLocalDb)
+				dialog.SetExistingLocalDbFolder(DefaultClientDirectory);
+			if (dialog.ShowDialog() != true)
+				return null;
+			return new ConnectionSettings
+			{
+				ConnectionString = dialog.SafeConnectionString,
+				Password = dialog.Password,
+				LocalDatabaseMode = type != ConnectionType.ExistingNetworkDb
+			};
 		}
 	}
 }

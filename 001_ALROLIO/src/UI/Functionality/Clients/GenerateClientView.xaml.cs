@@ -1,0 +1,10 @@
+namespace ALROLIO.UI.Functionality.Clients
+{
+	public partial class GenerateClientView
+	{
+		public GenerateClientView()
+		{
+			InitializeComponent();
+		}
+	}
+}
