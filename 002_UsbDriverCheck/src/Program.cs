@@ -295,7 +295,8 @@ namespace UsbDriverCheck
         /// <summary>
         /// Replaces "Program Files (x86)" with "Programme(x86)" or "Program Files" with
         /// "Programme"; other paths are returned unchanged. Containing "(x86)" anywhere selects the
-        /// second form, which then changes nothing if the exact phrase is absent.
+        /// second form, which then changes nothing if the exact phrase is absent. The German form
+        /// is returned only where that folder exists.
         /// </summary>
         static string PrgPfadKorrektur(string Pfad)
         {
@@ -315,6 +316,11 @@ namespace UsbDriverCheck
             else
             {
                 b = a;
+            }
+            // Only a German Windows has the German folder; elsewhere the path stays as it is.
+            if (!Directory.Exists(b))
+            {
+                return a;
             }
             return b;
         }
@@ -341,7 +347,7 @@ namespace UsbDriverCheck
             foreach (Process process in runningProcesses)
             {
                 if (process.Id != currentProcess.Id &&
-                    Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == currentProcess.MainModule.FileName)
+                    Assembly.GetExecutingAssembly().Location.Replace("/", "\\") == process.MainModule.FileName)
                 {
                     return true;
                 }
@@ -369,21 +375,20 @@ namespace UsbDriverCheck
         {
             // Closing process by system command
             // Works if process has user interface
-            if (!process.CloseMainWindow())
-            {
-                // Close only releases this Process object's handle; the target process is not
-                // affected by it.
-                process.Close();
-            }
+            // Without a main window nothing is asked to close, and the wait below runs out.
+            process.CloseMainWindow();
             // Have to wait here, 
-            // otherwise process can stay in memory after .Close
+            // otherwise process can stay in memory after CloseMainWindow
             process.WaitForExit(1000);
-            // If after .Close/CloseMainWindow
+            // If after CloseMainWindow
             // process is still alive - kill it immediately
             if (!process.HasExited)
             {
                 process.Kill();
             }
+            // Close only releases this Process object's handle; the target process is not
+            // affected by it.
+            process.Close();
         }
 
 

@@ -92,8 +92,8 @@ namespace UsbDriverCheck
                     "select InfName, DriverDate, DriverVersion from Win32_PnPSignedDriver where HardWareID = '{0}'",
                     escapedHardId);
                 using (var searcher = new ManagementObjectSearcher(queryString))
+                using (var objcol = searcher.Get())
                 {
-                    var objcol = searcher.Get();
                     // An empty result means this ID matched no signed driver; the loop moves on
                     // instead of returning.
                     if (objcol.Count == 0)
@@ -147,12 +147,14 @@ namespace UsbDriverCheck
                         continue;   // if we dont have access to a sub key, search another one
                     }
 
+                    // Disposed on every path, the match's return included.
+                    using (drvKey)
                     if (drvKey != null)
                     {
                         var matchId = Convert.ToString(drvKey.GetValue("MatchingDeviceId"));
                         // The match is exact and case-sensitive after upper-casing
                         // MatchingDeviceId, so it succeeds only when the HardwareID entry is
-                        // stored in upper case too. drvKey is not disposed on any path.
+                        // stored in upper case too.
                         if (devData.HardwareIds.Contains(matchId.ToUpper()))
                         {
                             return new DriverInfo

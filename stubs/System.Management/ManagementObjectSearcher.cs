@@ -60,7 +60,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, System.IDisposable
     {
         readonly List<ManagementObject> rows;
 
@@ -72,6 +72,10 @@ namespace System.Management
         public int Count => rows.Count;
 
         public IEnumerator GetEnumerator() => rows.GetEnumerator();
+
+        public void Dispose()
+        {
+        }
     }
 
     public class ManagementObject

@@ -51,6 +51,16 @@ namespace UsbDriverCheck.Tests
             }
         }
 
+        // A copy of the tool, with its driver, in a folder of its own below the given one.
+        static string ToolIn(string folder)
+        {
+            string dir = Path.Combine(NewFolder(), folder);
+            Directory.CreateDirectory(Path.Combine(dir, "Prolific"));
+            foreach (var file in new[] { "UsbDriverCheck.exe", "System.Management.dll", Path.Combine("Prolific", "ser2pl.inf") })
+                File.Copy(Path.Combine(Bin, file), Path.Combine(dir, file));
+            return dir;
+        }
+
         static string Plugged(string registry = null)
         {
             registry = registry ?? NewFolder();
@@ -93,12 +103,17 @@ namespace UsbDriverCheck.Tests
             Assert.Contains("Version: 3.4.25.218", Run(registry, "mono UsbDriverCheck.exe"));
         }
 
-        [Fact]
-        public void MissingDriverIsInstalled()
+        [Theory]
+        [InlineData(null)]
+        [InlineData("Program Files")]
+        public void MissingDriverIsInstalled(string programFolder)
         {
             string registry = Plugged();
+            string dir = null;
+            if (programFolder != null)
+                dir = ToolIn(Path.Combine(programFolder, "ALROLIO"));
 
-            string output = Run(registry, "mono UsbDriverCheck.exe");
+            string output = Run(registry, "mono UsbDriverCheck.exe", dir: dir);
 
             Assert.Contains("Version:  ----------", output);
             Assert.Contains("Published name :            oem0.inf", output);
@@ -129,11 +144,7 @@ namespace UsbDriverCheck.Tests
         [Fact]
         public void UserWithoutAdminRightsIsTurnedAway()
         {
-            string dir = NewFolder();
-            foreach (var file in new[] { "UsbDriverCheck.exe", "System.Management.dll" })
-                File.Copy(Path.Combine(Bin, file), Path.Combine(dir, file));
-
-            string output = Run(Plugged(), "runuser -u nobody -- mono UsbDriverCheck.exe", dir: dir);
+            string output = Run(Plugged(), "runuser -u nobody -- mono UsbDriverCheck.exe", dir: ToolIn(""));
 
             Assert.Contains(English.Str_AdmRght + English.Str_NotExist, output);
             Assert.Contains(English.Str_AdmRig, output);
