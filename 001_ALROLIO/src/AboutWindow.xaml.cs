@@ -26,8 +26,12 @@ namespace ALROLIO
 		{
 			try
 			{
-				// Any exception from opening the browser is not caught here.
+				// An exception from opening the browser is shown as an error.
 				System.Diagnostics.Process.Start("http://www.lock-vendor.example/live_website/html/default/ff80808221beafb6012254103e2000dc.de.html/");
+			}
+			catch (System.Exception ex)
+			{
+				Common.ExceptionHandling.ExceptionHelper.HandleUiNotify(ex);
 			}
 			finally
 			{

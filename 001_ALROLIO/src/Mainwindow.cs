@@ -107,9 +107,9 @@ namespace ALROLIO
             InitializeComponent();
 
             // A System.Timers.Timer repeats every 300 ms and raises Elapsed on a thread-pool
-            // thread, not the UI thread.
+            // thread, so the removal is queued to the UI thread, which owns the event list.
             var aTimer = new Timer(300);
-            aTimer.Elapsed += (_, __) => RemoveAutomationClients();
+            aTimer.Elapsed += (_, __) => Dispatcher.BeginInvoke(new Action(RemoveAutomationClients));
             aTimer.Enabled = true;
         }
 
@@ -402,8 +402,8 @@ namespace ALROLIO
         /// </summary>
         private void btnHelp_Click(object sender, RoutedEventArgs e)
         {
-            // A FileNotFoundException is reported as a missing help file, and any other failure as
-            // a read error.
+            // A FileNotFoundException, or the shell's file-not-found error, is reported as a missing
+            // help file, and any other failure as a read error.
             try
             {
                 // Opens Help.pdf from the application folder with the program the system
@@ -411,6 +411,10 @@ namespace ALROLIO
                 Process.Start(Path.Combine(DirectoryHelper.ApplicationDirectory, "Help.pdf"));
             }
             catch (FileNotFoundException)
+            {
+                UINotificationsService.ShowError(ShellStrings.ErrHelpFileNotExist);
+            }
+            catch (Win32Exception ex) when (ex.NativeErrorCode == 2)
             {
                 UINotificationsService.ShowError(ShellStrings.ErrHelpFileNotExist);
             }

@@ -64,7 +64,7 @@ namespace ALROLIO.InstallationShell
                 var nextView = _viewMaster.CurrentView.NextView;
                 if (nextView != null)
                 {
-                    nextView.OnViewOpen();
+                    // The CurrentView setter calls OnViewOpen.
                     _viewMaster.CurrentView = nextView;
                 }
             }
@@ -78,7 +78,7 @@ namespace ALROLIO.InstallationShell
                 var prevView = _viewMaster.CurrentView.PrevView;
                 if (prevView != null)
                 {
-                    prevView.OnViewOpen();
+                    // The CurrentView setter calls OnViewOpen.
                     _viewMaster.CurrentView = prevView;
                 }
             }

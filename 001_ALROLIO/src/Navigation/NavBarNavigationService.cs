@@ -238,14 +238,14 @@ namespace ALROLIO.Navigation
             // Unsubscribe before disposal so the closed view model no longer drives the shared
             // save command.
             _currentViewModel.SaveCommand.CanExecuteChanged -= viewModelCommand_CanExecuteChanged;
-            // Disposing the child container also disposes instances registered in it, including
-            // the view model.
-            _runningFunctionalityContainer.Dispose();
             _mainWindow.currentViewCaption = null;
             _mainWindow.CommonSaveCommand = null;
             // Clears the highlight in every group so no entry looks open.
             _navBar.Groups.ToList<NavBarGroup>().ForEach((g)=>{ g.SelectedItem = null; });
             _currentViewModel.FunctionalityClosed();
+            // Disposing the child container also disposes instances registered in it, including
+            // the view model, so it comes after the view model's closing hook.
+            _runningFunctionalityContainer.Dispose();
             _currentViewModel = null;
             _currentView = null;
             _selectedItemData = null;

@@ -67,11 +67,12 @@ namespace ALROLIO.SqlMigrationShell
                 return;
             }
 
-            // After a successful migration with the switch option checked, the target string is
-            // shown as the source.
+            // After a successful migration with the switch option checked, the target string and
+            // password become the source.
             if (chbSwitchToGenDb.IsChecked == true)
             {
                 tbeSourceConnStr.Text = tbeTargetConnStr.Text;
+                _sourcePassword = _tagretPassword;
             }
 
             UINotificationsService.ShowInformation(MigrationShellStrings.MigrationSuccessfullMessage);
